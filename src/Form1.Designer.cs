@@ -103,6 +103,7 @@ namespace メールが届いています
 			this.buttonSTAT.TabIndex = 6;
 			this.buttonSTAT.Text = "メールチェック";
 			this.buttonSTAT.UseVisualStyleBackColor = true;
+			this.buttonSTAT.Click += new System.EventHandler(this.buttonSTAT_Click);
 			// 
 			// listView1
 			// 

@@ -1,22 +1,69 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using メールが届いています;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+// 試験用の POP3 サーバー (pop3/start.sh) に Form1 からつなぐ。
 public class Form1Tests
 {
+	static Form1 Open(string password)
+	{
+		File.WriteAllLines(Path.Combine(Application.StartupPath, "setting1.txt"), new[] { "127.0.0.1", "test", password });
+		Form1 form = new Form1(new[] { "1", "仕事" });
+		form.Show();
+		return form;
+	}
+
+	static ListView MailList(Form1 form)
+	{
+		return (ListView)form.Controls["listView1"];
+	}
+
+	static string Status(Form1 form)
+	{
+		return ((StatusStrip)form.Controls["statusStrip1"]).Items[0].Text;
+	}
+
 	[Fact]
 	public void 起動するとアカウントの設定を読み題名に番号と名前を出す()
 	{
-		File.WriteAllLines(Path.Combine(Application.StartupPath, "setting1.txt"), new[] { "127.0.0.1", "test", "secret" });
-		using (Form1 form = new Form1(new[] { "1", "仕事" }))
+		using (Form1 form = Open("secret"))
 		{
 			Assert.Equal("メールが届いています #1 仕事", form.Text);
 			Assert.Equal("127.0.0.1", form.Controls["textBoxServer"].Text);
 			Assert.Equal("test", form.Controls["textBoxUser"].Text);
 			Assert.Equal("secret", form.Controls["textBoxPassword"].Text);
+		}
+	}
+
+	[Fact]
+	public void STATはメールを新しい順に並べ件名を戻す()
+	{
+		using (Form1 form = Open("secret"))
+		{
+			form.buttonSTAT.PerformClick();
+			Assert.Equal("4通のメールが届いています", Status(form));
+			ListViewItem[] rows = MailList(form).Items.Cast<ListViewItem>().ToArray();
+			Assert.Equal(new[] { "HTML only", "見積もり No.1", "二つの形式", "会議のお知らせ" }, rows.Select(r => r.SubItems[2].Text));
+			string received = new DateTimeOffset(2026, 12, 7, 9, 15, 0, TimeSpan.FromHours(9)).LocalDateTime.ToString("yyyy/MM/dd HH:mm:ss");
+			Assert.Equal(new[] { received, "山田 太郎 <yamada@example.jp>", "会議のお知らせ", "398" }, rows[3].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
+		}
+	}
+
+	[Fact]
+	public void パスワードが違うと状態行にエラーを出し一覧を空にする()
+	{
+		using (Form1 form = Open("secret"))
+		{
+			form.buttonSTAT.PerformClick();
+			form.Controls["textBoxPassword"].Text = "wrong";
+			form.buttonSTAT.PerformClick();
+			Assert.Equal("user name or password error", Status(form));
+			Assert.Empty(MailList(form).Items);
 		}
 	}
 }
