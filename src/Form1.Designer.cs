@@ -28,6 +28,7 @@ namespace メールが届いています
 		/// </summary>
 		private void InitializeComponent()
 		{
+			this.components = new System.ComponentModel.Container();
 			this.label1 = new System.Windows.Forms.Label();
 			this.textBoxServer = new System.Windows.Forms.TextBox();
 			this.label2 = new System.Windows.Forms.Label();
@@ -41,8 +42,12 @@ namespace メールが届いています
 			this.columnHeader3 = new System.Windows.Forms.ColumnHeader();
 			this.columnHeader4 = new System.Windows.Forms.ColumnHeader();
 			this.richTextBox1 = new System.Windows.Forms.RichTextBox();
+			this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
+			this.toolStripMenuItemHtml = new System.Windows.Forms.ToolStripMenuItem();
+			this.toolStripMenuItemLog = new System.Windows.Forms.ToolStripMenuItem();
 			this.statusStrip1 = new System.Windows.Forms.StatusStrip();
 			this.toolStripStatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
+			this.contextMenuStrip1.SuspendLayout();
 			this.statusStrip1.SuspendLayout();
 			this.SuspendLayout();
 			// 
@@ -114,6 +119,7 @@ namespace メールが届いています
             this.columnHeader2,
             this.columnHeader3,
             this.columnHeader4});
+			this.listView1.ContextMenuStrip = this.contextMenuStrip1;
 			this.listView1.FullRowSelect = true;
 			this.listView1.HideSelection = false;
 			this.listView1.Location = new System.Drawing.Point(12, 42);
@@ -123,6 +129,7 @@ namespace メールが届いています
 			this.listView1.TabIndex = 7;
 			this.listView1.UseCompatibleStateImageBehavior = false;
 			this.listView1.View = System.Windows.Forms.View.Details;
+			this.listView1.SelectedIndexChanged += new System.EventHandler(this.listView1_SelectedIndexChanged);
 			// 
 			// columnHeader1
 			// 
@@ -149,12 +156,35 @@ namespace メールが届いています
 			this.richTextBox1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
+			this.richTextBox1.ContextMenuStrip = this.contextMenuStrip1;
 			this.richTextBox1.Location = new System.Drawing.Point(12, 218);
 			this.richTextBox1.Name = "richTextBox1";
 			this.richTextBox1.ReadOnly = true;
 			this.richTextBox1.Size = new System.Drawing.Size(660, 210);
 			this.richTextBox1.TabIndex = 8;
 			this.richTextBox1.Text = "";
+			// 
+			// contextMenuStrip1
+			// 
+			this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemHtml,
+            this.toolStripMenuItemLog});
+			this.contextMenuStrip1.Name = "contextMenuStrip1";
+			this.contextMenuStrip1.Size = new System.Drawing.Size(161, 48);
+			// 
+			// toolStripMenuItemHtml
+			// 
+			this.toolStripMenuItemHtml.Name = "toolStripMenuItemHtml";
+			this.toolStripMenuItemHtml.Size = new System.Drawing.Size(160, 22);
+			this.toolStripMenuItemHtml.Text = "HTMLメールを表示";
+			this.toolStripMenuItemHtml.Click += new System.EventHandler(this.toolStripMenuItemHtml_Click);
+			// 
+			// toolStripMenuItemLog
+			// 
+			this.toolStripMenuItemLog.Name = "toolStripMenuItemLog";
+			this.toolStripMenuItemLog.Size = new System.Drawing.Size(160, 22);
+			this.toolStripMenuItemLog.Text = "ログを表示";
+			this.toolStripMenuItemLog.Click += new System.EventHandler(this.toolStripMenuItemLog_Click);
 			// 
 			// statusStrip1
 			// 
@@ -187,6 +217,7 @@ namespace メールが届いています
 			this.Controls.Add(this.label1);
 			this.Name = "Form1";
 			this.Text = "メールが届いています";
+			this.contextMenuStrip1.ResumeLayout(false);
 			this.statusStrip1.ResumeLayout(false);
 			this.statusStrip1.PerformLayout();
 			this.ResumeLayout(false);
@@ -209,6 +240,9 @@ namespace メールが届いています
 		private System.Windows.Forms.ColumnHeader columnHeader3;
 		private System.Windows.Forms.ColumnHeader columnHeader4;
 		private System.Windows.Forms.RichTextBox richTextBox1;
+		private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
+		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHtml;
+		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemLog;
 		private System.Windows.Forms.StatusStrip statusStrip1;
 		private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabel1;
 	}

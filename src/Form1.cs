@@ -48,6 +48,31 @@ namespace メールが届いています
 			toolStripStatusLabel1.Text = Stat();
 		}
 
+		private void listView1_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			ShowHonbun(false, false);
+		}
+
+		private void toolStripMenuItemHtml_Click(object sender, EventArgs e)
+		{
+			ShowHonbun(false, true);
+		}
+
+		private void toolStripMenuItemLog_Click(object sender, EventArgs e)
+		{
+			ShowHonbun(true, false);
+		}
+
+		// 選んだ行のメールの本文 (bRequestHtml なら HTML、bLog ならログ) を表示する。
+		void ShowHonbun(bool bLog, bool bRequestHtml)
+		{
+			if (listView1.SelectedIndices.Count == 0) return;
+			int i = listView1.SelectedIndices[0];
+			bool bThereIsHtml = false;
+			richTextBox1.Text = new 本文(this).ReadHonbun(textBoxServer.Text, textBoxUser.Text, textBoxPassword.Text,
+				m_msgSize.GetAt(i), m_received.GetAt(i), m_msgID.GetAt(i), bLog, ref bRequestHtml, ref bThereIsHtml);
+		}
+
 		// サーバーのメールを新しいものから順に一覧に入れ、結果を返す。
 		string Stat()
 		{

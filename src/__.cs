@@ -283,6 +283,7 @@ namespace メールが届いています
                         break;
                     ctype = ctype + m_list[m_j].Trim();
                 }
+                m_j--;
                 string[] s = ctype.Split(new char[] { ':', ';' });
                 textType = s[1].Trim();
                 for (int k = 1; k <= s.Length - 1; k++)

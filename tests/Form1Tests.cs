@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
 using メールが届いています;
@@ -26,6 +28,16 @@ public class Form1Tests
 	static string Status(Form1 form)
 	{
 		return ((StatusStrip)form.Controls["statusStrip1"]).Items[0].Text;
+	}
+
+	// STAT のあと一覧の row 行目を選び、menuItem があればそれを押して、本文の表示を返す。
+	static string Read(Form1 form, int row, string menuItem = null)
+	{
+		ListView list = MailList(form);
+		list.Items[row].Selected = true;
+		if (menuItem != null)
+			list.ContextMenuStrip.Items[menuItem].PerformClick();
+		return form.Controls["richTextBox1"].Text;
 	}
 
 	[Fact]
@@ -64,6 +76,74 @@ public class Form1Tests
 			form.buttonSTAT.PerformClick();
 			Assert.Equal("user name or password error", Status(form));
 			Assert.Empty(MailList(form).Items);
+		}
+	}
+
+	[Fact]
+	public void 選んだメールの本文を表示する()
+	{
+		using (Form1 form = Open("secret"))
+		{
+			form.buttonSTAT.PerformClick();
+			string multipart = Read(form, 2);
+			Assert.Contains("テキストの本文です。", multipart);
+			Assert.DoesNotContain("html", multipart);
+			Assert.Contains("明日の会議は10時からです。", Read(form, 3));
+			Assert.Contains("見積もりを送ります。", Read(form, 1));
+		}
+	}
+
+	[Fact]
+	public void 右クリックのメニューでHTMLとログを表示する()
+	{
+		using (Form1 form = Open("secret"))
+		{
+			form.buttonSTAT.PerformClick();
+			Assert.Contains("<p>HTMLの本文です。</p>", Read(form, 2, "toolStripMenuItemHtml"));
+			string log = Read(form, 2, "toolStripMenuItemLog");
+			Assert.Contains("RETR 2", log);
+			Assert.Contains("Content-Transfer-Encoding: base64", log);
+			Assert.Contains("QUIT", log);
+		}
+	}
+
+	[Fact]
+	public void HTMLだけのメールはHTMLメールがあると知らせる()
+	{
+		using (Form1 form = Open("secret"))
+		{
+			form.buttonSTAT.PerformClick();
+			Assert.StartsWith("普通のメールはありません。HTMLメールがあります。", Read(form, 0));
+		}
+	}
+
+	[Fact]
+	public void サーバーから消えたメールは見つからないと知らせる()
+	{
+		using (Form1 form = Open("secret"))
+		{
+			form.buttonSTAT.PerformClick();
+			try
+			{
+				using (TcpClient pop = new TcpClient("127.0.0.1", 110))
+				{
+					StreamReader rd = new StreamReader(pop.GetStream());
+					StreamWriter wr = new StreamWriter(pop.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
+					rd.ReadLine();
+					foreach (string cmd in new[] { "USER test", "PASS secret", "DELE 1", "QUIT" })
+					{
+						wr.WriteLine(cmd);
+						Assert.StartsWith("+OK", rd.ReadLine());
+					}
+				}
+				Assert.StartsWith("該当するメールが見つかりません。", Read(form, 3));
+			}
+			finally
+			{
+				// 見本のメールボックスに戻す。
+				string start = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../pop3/start.sh");
+				Process.Start("bash", "\"" + start + "\"").WaitForExit();
+			}
 		}
 	}
 }
