@@ -126,12 +126,11 @@ namespace メールが届いています
 				for (string line; (line = m_rdStrm.ReadLine()) != null && line != "."; )
 					header.Add(line);
 
-				ListViewItem item = listView1.Items.Add(Class1.ReceivedSub(header));
-				item.SubItems.Add(DecodeHeader(Class1.HeaderSub(header, "from:")));
-				item.SubItems.Add(DecodeHeader(Class1.HeaderSub(header, "subject:")));
-				item.SubItems.Add(size);
+				string received = Class1.ReceivedSub(header);
+				listView1.Items.Add(new ListViewItem(new string[] { received,
+					DecodeHeader(Class1.HeaderSub(header, "from:")), DecodeHeader(Class1.HeaderSub(header, "subject:")), size }));
 				m_msgSize.Add(size);
-				m_received.Add(Class1.ReceivedSub(header));
+				m_received.Add(received);
 				m_msgID.Add(Class1.MsgIdSub(header));
 			}
 			if (msgLast == 0) return "メールは届いていません";
