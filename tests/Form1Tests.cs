@@ -12,9 +12,9 @@ using メールが届いています;
 // 試験用の POP3 サーバー (pop3/start.sh) に Form1 からつなぐ。
 public class Form1Tests
 {
-	static Form1 Open(string password)
+	static Form1 Open()
 	{
-		File.WriteAllLines(Path.Combine(Application.StartupPath, "setting1.txt"), new[] { "127.0.0.1", "test", password });
+		File.WriteAllLines(Path.Combine(Application.StartupPath, "setting1.txt"), new[] { "127.0.0.1", "test", "secret" });
 		Form1 form = new Form1(new[] { "1", "仕事" });
 		form.Show();
 		return form;
@@ -43,7 +43,7 @@ public class Form1Tests
 	[Fact]
 	public void 起動するとアカウントの設定を読み題名に番号と名前を出す()
 	{
-		using (Form1 form = Open("secret"))
+		using (Form1 form = Open())
 		{
 			Assert.Equal("メールが届いています #1 仕事", form.Text);
 			Assert.Equal("127.0.0.1", form.Controls["textBoxServer"].Text);
@@ -55,7 +55,7 @@ public class Form1Tests
 	[Fact]
 	public void STATはメールを新しい順に並べ件名を戻す()
 	{
-		using (Form1 form = Open("secret"))
+		using (Form1 form = Open())
 		{
 			form.buttonSTAT.PerformClick();
 			Assert.Equal("4通のメールが届いています", Status(form));
@@ -69,7 +69,7 @@ public class Form1Tests
 	[Fact]
 	public void パスワードが違うと状態行にエラーを出し一覧を空にする()
 	{
-		using (Form1 form = Open("secret"))
+		using (Form1 form = Open())
 		{
 			form.buttonSTAT.PerformClick();
 			form.Controls["textBoxPassword"].Text = "wrong";
@@ -82,7 +82,7 @@ public class Form1Tests
 	[Fact]
 	public void 選んだメールの本文を表示する()
 	{
-		using (Form1 form = Open("secret"))
+		using (Form1 form = Open())
 		{
 			form.buttonSTAT.PerformClick();
 			string multipart = Read(form, 2);
@@ -96,7 +96,7 @@ public class Form1Tests
 	[Fact]
 	public void 右クリックのメニューでHTMLとログを表示する()
 	{
-		using (Form1 form = Open("secret"))
+		using (Form1 form = Open())
 		{
 			form.buttonSTAT.PerformClick();
 			Assert.Contains("<p>HTMLの本文です。</p>", Read(form, 2, "toolStripMenuItemHtml"));
@@ -110,7 +110,7 @@ public class Form1Tests
 	[Fact]
 	public void HTMLだけのメールはHTMLメールがあると知らせる()
 	{
-		using (Form1 form = Open("secret"))
+		using (Form1 form = Open())
 		{
 			form.buttonSTAT.PerformClick();
 			Assert.StartsWith("普通のメールはありません。HTMLメールがあります。", Read(form, 0));
@@ -120,7 +120,7 @@ public class Form1Tests
 	[Fact]
 	public void サーバーから消えたメールは見つからないと知らせる()
 	{
-		using (Form1 form = Open("secret"))
+		using (Form1 form = Open())
 		{
 			form.buttonSTAT.PerformClick();
 			try
