@@ -151,10 +151,17 @@ namespace メールが届いています
 			text = Regex.Replace(text, @"\?=\s+=\?", "?==?");
 			return Regex.Replace(text, @"=\?([^?]+)\?([BbQq])\?([^?]*)\?=", m =>
 			{
-				Encoding encoding = Encoding.GetEncoding(m.Groups[1].Value);
-				if (m.Groups[2].Value.ToUpper() == "B")
-					return encoding.GetString(Convert.FromBase64String(m.Groups[3].Value));
-				return encoding.GetString(QuotedPrintable(m.Groups[3].Value.Replace('_', ' ')));
+				try
+				{
+					Encoding encoding = Encoding.GetEncoding(m.Groups[1].Value);
+					if (m.Groups[2].Value.ToUpper() == "B")
+						return encoding.GetString(Convert.FromBase64String(m.Groups[3].Value));
+					return encoding.GetString(QuotedPrintable(m.Groups[3].Value.Replace('_', ' ')));
+				}
+				catch (Exception)
+				{
+					return m.Value; // 知らない charset や壊れた Base64 はそのまま出す。
+				}
 			});
 		}
 

@@ -95,7 +95,7 @@ namespace メールが届いています
             m_textHonbun = "";
             m_bRequestHtml = bRequestHtml;
 
-            string textType = "";
+            string textType = m_textplain;
             string charset = "ISO-2022-JP";
             string boundary = ".";
             string contentTE = "";
@@ -479,6 +479,7 @@ namespace メールが届いています
                                                 for (; response != "."; )
                                                 {
                                                     response = m_rdStrm.ReadLine();
+                                                    if (response == null) throw new IOException(cmd + "error");
                                                     Write(response);
                                                 }
                                             }
@@ -506,6 +507,7 @@ namespace メールが届いています
                                                 for (; response !=".";)
                                                 {
                                                     response = m_rdStrm.ReadLine();
+                                                    if (response == null) throw new IOException(cmd + "error");
                                                     Write(response);
                                                 }
                                             }

@@ -2,7 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 using メールが届いています;
@@ -61,8 +63,9 @@ public class Form1Tests
 			Assert.Equal("4通のメールが届いています", Status(form));
 			ListViewItem[] rows = MailList(form).Items.Cast<ListViewItem>().ToArray();
 			Assert.Equal(new[] { "HTML only", "見積もり No.1", "二つの形式", "会議のお知らせ" }, rows.Select(r => r.SubItems[2].Text));
+			Assert.Equal("=?unknown-8bit?Q?News?= <news@example.jp>", rows[0].SubItems[1].Text);
 			string received = new DateTimeOffset(2026, 12, 7, 9, 15, 0, TimeSpan.FromHours(9)).LocalDateTime.ToString("yyyy/MM/dd HH:mm:ss");
-			Assert.Equal(new[] { received, "山田 太郎 <yamada@example.jp>", "会議のお知らせ", "398" }, rows[3].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
+			Assert.Equal(new[] { received, "山田 太郎 <yamada@example.jp>", "会議のお知らせ", "351" }, rows[3].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
 		}
 	}
 
@@ -90,6 +93,49 @@ public class Form1Tests
 			Assert.DoesNotContain("html", multipart);
 			Assert.Contains("明日の会議は10時からです。", Read(form, 3));
 			Assert.Contains("見積もりを送ります。", Read(form, 1));
+		}
+	}
+
+	[Fact]
+	public void 応答の途中で接続が切れると本文読み込みのエラーを出す()
+	{
+		// 127.0.0.2:110 で 1 通だけのサーバーになり、1 回目の接続は一覧に答え、2 回目は TOP の、3 回目は RETR の応答を "." の前で切る。
+		string[] mail = { "Message-ID: <m5@example.jp>", "", "body" };
+		TcpListener listener = new TcpListener(IPAddress.Parse("127.0.0.2"), 110);
+		listener.Start();
+		Task.Run(() =>
+		{
+			foreach (string cut in new[] { "", "TOP", "RETR" })
+				using (TcpClient client = listener.AcceptTcpClient())
+				{
+					StreamReader rd = new StreamReader(client.GetStream());
+					StreamWriter wr = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
+					wr.WriteLine("+OK");
+					for (string cmd; (cmd = rd.ReadLine()) != null; )
+					{
+						string name = cmd.Split(' ')[0];
+						wr.WriteLine(name == "STAT" || name == "LIST" ? "+OK 1 100" : "+OK");
+						if (name != "TOP" && name != "RETR") continue;
+						foreach (string line in name == "TOP" ? mail.Take(1) : mail)
+							wr.WriteLine(line);
+						if (name == cut) break;
+						wr.WriteLine(".");
+					}
+				}
+		});
+		try
+		{
+			using (Form1 form = Open())
+			{
+				form.Controls["textBoxServer"].Text = "127.0.0.2";
+				form.buttonSTAT.PerformClick();
+				Assert.StartsWith("本文読み込み中にエラーが起きました。", Read(form, 0));
+				Assert.StartsWith("本文読み込み中にエラーが起きました。", Read(form, 0, "toolStripMenuItemLog"));
+			}
+		}
+		finally
+		{
+			listener.Stop();
 		}
 	}
 
