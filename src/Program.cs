@@ -17,7 +17,7 @@ namespace メールが届いています
 			sSet[1] = "";
 			if(2==args.Length && 0<=args[0].CompareTo("0"))
 			{
-				if(0 >= args[0].CompareTo(9.ToString()) && ""!=args[1])
+				if(0 >= args[0].CompareTo("9") && ""!=args[1])
 				{
 					sSet[0] = args[0];
 					sSet[1] = args[1];
