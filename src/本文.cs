@@ -279,7 +279,7 @@ namespace メールが届いています
                 string ctype = m_list[m_j].Trim();
                 for (m_j++; ; m_j++)
                 {
-                    if (m_j > m_list.Count-1 || m_list[m_j] == m_list[m_j].TrimStart(new char[] { }))
+                    if (m_j > m_list.Count-1 || m_list[m_j] == m_list[m_j].TrimStart())
                         break;
                     ctype = ctype + m_list[m_j].Trim();
                 }
@@ -369,7 +369,7 @@ namespace メールが届いています
         {
             m_response = m_rdStrm.ReadLine();
             Write(m_response); 
-            return (m_response.Substring(0, 3) == ("+OK")) ? (true) : (false);  
+            return m_response.Substring(0, 3) == "+OK";
         }
 
         void ConnectSubSub()
@@ -448,8 +448,7 @@ namespace メールが届いています
                                             m_status = cmd + "error"; continue;
                                         }
 
-                                        string response2 = m_response;
-                                        string[] list_response_array = response2.Split(new char[] { ' ' });
+                                        string[] list_response_array = m_response.Split(new char[] { ' ' });
                                         string size = list_response_array[2];
 
                                         if (size == m_msgSize)
