@@ -47,8 +47,8 @@ namespace メールが届いています
 
 		public void Add(string newElement)
 		{
-			int nNewSize=m_ar.GetUpperBound(0);
-			if(m_nUB>=nNewSize)
+			int nUB=m_ar.GetUpperBound(0);
+			if(m_nUB>=nUB)
 			{
 				this.Grow(this.m_nGrowBy);
 			}
@@ -74,18 +74,18 @@ namespace メールが届いています
 
 		public void InsertAt(int nIndex, string newElement)
 		{
-			int nNewSize = m_ar.GetUpperBound(0);
+			int nUB = m_ar.GetUpperBound(0);
 			if(nIndex > m_nUB)
 			{
-				if(nIndex > nNewSize)
+				if(nIndex > nUB)
 				{
-					Grow( nIndex-nNewSize + m_nGrowBy );
+					Grow( nIndex-nUB + m_nGrowBy );
 				}
 				m_nUB=nIndex;
 			}
 			else
 			{
-				if(m_nUB==nNewSize)
+				if(m_nUB==nUB)
 				{
 					Grow( m_nGrowBy );
 				}
@@ -139,8 +139,7 @@ namespace メールが届いています
 
 		public int GetSize()
 		{
-			int	  nSize = m_ar.GetUpperBound(0)+1;
-			return nSize;
+			return m_ar.GetUpperBound(0)+1;
 		}
 
 		private void Grow(int nGrowBy)
